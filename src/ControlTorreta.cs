@@ -174,18 +174,17 @@ public class ControlTorreta : MonoBehaviour
         Debug.Log("Update Centinela");
         float posY = torreta.transform.eulerAngles.y;
 
-        // eulerAngles.y is reported in 0..360. Readings above 300 are shifted into the negative
-        // range, e.g. 315 becomes -45.
-        if (posY > 300){
+        // eulerAngles.y is reported in 0..360. Readings above 180 are shifted into the negative
+        // range, e.g. 270 becomes -90.
+        if (posY > 180){
             posY = posY -360;
         }
 
-        // The direction only flips when the turret sits at a limit. Otherwise endRotation keeps
-        // its previous value.
+        // At yMax the sweep turns to yMin; anywhere else, at rest included, it heads for yMax.
         if (Mathf.Approximately(posY, yMax)){
             endRotation = yMin;
             finRotacion = false;
-        }else if (Mathf.Approximately(posY, yMin)){
+        }else{
             endRotation = yMax;
             finRotacion = false;
         }
@@ -195,7 +194,7 @@ public class ControlTorreta : MonoBehaviour
     IEnumerator CentinelaToTarget(){
         var startRotation = torreta.transform.eulerAngles.y;
 
-        if (startRotation > 300){
+        if (startRotation > 180){
             startRotation = startRotation -360;
         }
 
