@@ -1,3 +1,6 @@
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -33,5 +36,20 @@ public class SocketFloatTests : Juego
         Assert.True(Hasta(() => Copias("Mascarilla(Clone)").Length > 0));
         Frames(2);
         Assert.Single(Copias("Mascarilla(Clone)"));
+    }
+
+    [Fact]
+    public void EscapingExceptionEndsOnlyItsClientAndASplitTokenArrivesWhole()
+    {
+        Enviar("M@1&");
+        Assert.True(Hasta(() => log.ToString().Contains("IndexOutOfRangeException")));
+        using (TcpClient client = new TcpClient("127.0.0.1", 13000))
+        {
+            client.GetStream().Write(Encoding.UTF8.GetBytes("M@310,"));
+            Thread.Sleep(100);
+            client.GetStream().Write(Encoding.UTF8.GetBytes("550&"));
+            Assert.True(Hasta(() => Pivote.eulerAngles.y > 1));
+        }
+        Assert.True(Cerca(126.5f, Pivote.eulerAngles.y));
     }
 }
