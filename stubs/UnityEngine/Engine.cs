@@ -102,12 +102,11 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static IEnumerable<MonoBehaviour> Behaviours(IEnumerable<GameObject> from) =>
-            from.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+        // The components of type T on the active objects among these.
+        internal static T[] Components<T>(IEnumerable<GameObject> from) =>
+            from.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 
         static bool Running(Component c) => !c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy;
-
-        static T[] Running<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 
         internal static void Run(MonoBehaviour owner, string name, IEnumerator body)
         {
@@ -119,17 +118,18 @@ namespace UnityEngine
         // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds its time.
         static void Resume(Routine r)
         {
+            bool more;
             try
             {
-                if (!r.body.MoveNext())
-                {
-                    routines.Remove(r);
-                    return;
-                }
+                more = r.body.MoveNext();
             }
             catch (Exception e)
             {
                 Debug.Log(e);
+                more = false;
+            }
+            if (!more)
+            {
                 routines.Remove(r);
                 return;
             }
@@ -143,7 +143,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = seconds;
             Time.time += seconds;
-            IEnumerable<MonoBehaviour> all = Behaviours(objects);
+            MonoBehaviour[] all = Components<MonoBehaviour>(objects);
             foreach (MonoBehaviour b in all.Where(b => !b.awoken))
                 b.Wake();
             foreach (MonoBehaviour b in all.Where(b => !b.started))
@@ -189,7 +189,7 @@ namespace UnityEngine
         // Bodies move by their velocity; two spheres that start to overlap, one with a body, get OnTriggerEnter.
         static void Physics(float seconds)
         {
-            foreach (Rigidbody body in Running<Rigidbody>())
+            foreach (Rigidbody body in Components<Rigidbody>(objects))
             {
                 body.velocity += body.force * (seconds / body.mass);
                 body.force = Vector3.zero;
@@ -197,7 +197,7 @@ namespace UnityEngine
                     body.velocity += gravity * seconds;
                 body.position += body.velocity * seconds;
             }
-            SphereCollider[] spheres = Running<SphereCollider>();
+            SphereCollider[] spheres = Components<SphereCollider>(objects);
             HashSet<(SphereCollider, SphereCollider)> now = new HashSet<(SphereCollider, SphereCollider)>();
             for (int i = 0; i < spheres.Length; i++)
                 for (int j = i + 1; j < spheres.Length; j++)
@@ -209,9 +209,9 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (touching.Contains((a, b)))
                         continue;
-                    foreach (MonoBehaviour m in Behaviours(new[] { a.gameObject }))
+                    foreach (MonoBehaviour m in Components<MonoBehaviour>(new[] { a.gameObject }))
                         m.Call("OnTriggerEnter", b);
-                    foreach (MonoBehaviour m in Behaviours(new[] { b.gameObject }))
+                    foreach (MonoBehaviour m in Components<MonoBehaviour>(new[] { b.gameObject }))
                         m.Call("OnTriggerEnter", a);
                 }
             touching = now;
@@ -227,7 +227,7 @@ namespace UnityEngine
         // Sends OnApplicationQuit and empties the scene.
         public static void Quit()
         {
-            foreach (MonoBehaviour b in Behaviours(objects))
+            foreach (MonoBehaviour b in Components<MonoBehaviour>(objects))
                 b.Call("OnApplicationQuit");
             objects.Clear();
             routines.Clear();

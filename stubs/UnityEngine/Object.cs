@@ -18,7 +18,7 @@ namespace UnityEngine
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             // The copy wakes at once; Start comes with the next frame.
-            foreach (MonoBehaviour b in Scene.Behaviours(Scene.objects.Skip(first)))
+            foreach (MonoBehaviour b in Scene.Components<MonoBehaviour>(Scene.objects.Skip(first)))
                 b.Wake();
             return copy;
         }
