@@ -133,9 +133,9 @@ public class ShellBallistics : MonoBehaviour
     void setInitialParameters()
     {
         START_TIME = Time.time;
-        // DT is captured once at enable and fixes gravity, drag and wind per step. For example, a
-        // DT of 0.02 makes gravity -0.196 m/s per step.
-        DT = Time.deltaTime;
+        // DT is the physics step that FixedUpdate runs at, and fixes gravity, drag and wind per
+        // step. For example, a DT of 0.02 makes gravity -0.196 m/s per step.
+        DT = Time.fixedDeltaTime;
         START_POSITION = this.transform.position;
         GRAVITY_AMOUNT = -9.80665f;
         GRAVITY = new Vector3(0, GRAVITY_AMOUNT * DT, 0);
@@ -254,9 +254,9 @@ public class ShellBallistics : MonoBehaviour
 
     void calculateSpinDrift()
     {
-        // previousDrift grows by spinV each step, so after the subtraction vectorSpin is always
-        // (spinV, 0, 0) in world x.
-        float dx = previousDrift.x + spinV;
+        // previousDrift grows by spinV * DT each step, so after the subtraction vectorSpin is always
+        // (spinV * DT, 0, 0) in world x.
+        float dx = previousDrift.x + spinV * DT;
         vectorSpin = new Vector3(dx, 0, 0);
         vectorSpin -= previousDrift;
         previousDrift = new Vector3(dx, 0, 0);
@@ -307,8 +307,9 @@ public class ShellBallistics : MonoBehaviour
 
         rb.velocity -= vectorDrag;
 
-        // Spin drift shifts position directly and does not change velocity.
+        // Spin drift and Coriolis deflection shift position directly and do not change velocity.
         rb.position += vectorSpin;
+        rb.position += vectorCoriolis;
 
         rb.velocity += windVect * DT;
     }

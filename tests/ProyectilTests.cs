@@ -48,6 +48,17 @@ public class ShellBallisticsTests : Juego
     }
 
     [Fact]
+    public void ShellEnabledAfterALongFrameFallsAndDriftsPerSecond()
+    {
+        escena.shellPrefab.GetComponent<ShellBallistics>().spinV = 1;
+        Scene.Step(0.1f);
+        GameObject shell = Object.Instantiate(escena.shellPrefab, new Vector3(-50, 100, -50), Quaternion.identity);
+        Frames(50);
+        Assert.InRange(shell.GetComponent<Rigidbody>().velocity.y, -10.3f, -9.3f);
+        Assert.InRange(shell.transform.position.x, -49.05f, -48.95f);
+    }
+
+    [Fact]
     public void ShellIntoAFaceIsRemovedAndMasksIt()
     {
         GameObject persona = Object.Instantiate(escena.personaSinPrefab, new Vector3(0, 1, -20), Quaternion.identity);

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
+        public static float fixedDeltaTime => 0.02f;
     }
 
     // Input holds for the next frame only; the host sets it.
@@ -75,6 +76,7 @@ namespace UnityEngine
         static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static int frame;
+        static float fixedAhead;
 
         // Keeps the object and its children out of the running scene, as a prefab for Instantiate.
         public static void Prefab(GameObject prefab) => Unlist(prefab);
@@ -151,9 +153,13 @@ namespace UnityEngine
                 b.started = true;
                 b.Call("Start");
             }
-            foreach (MonoBehaviour b in all)
-                b.Call("FixedUpdate");
-            Physics(seconds);
+            // FixedUpdate and physics run once per fixed step that the frame has reached.
+            for (fixedAhead += seconds; fixedAhead >= Time.fixedDeltaTime; fixedAhead -= Time.fixedDeltaTime)
+            {
+                foreach (MonoBehaviour b in all)
+                    b.Call("FixedUpdate");
+                Physics(Time.fixedDeltaTime);
+            }
             foreach (MonoBehaviour b in all)
                 b.Call("Update");
             foreach (Routine r in routines.ToArray())
@@ -234,6 +240,7 @@ namespace UnityEngine
             invokes.Clear();
             destroyed.Clear();
             touching.Clear();
+            fixedAhead = 0;
             Input.held.Clear();
         }
     }
