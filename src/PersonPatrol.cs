@@ -49,11 +49,11 @@ public class PersonPatrol : MonoBehaviour
     }
 
     IEnumerator PatrolToTarget(){
-        // Translate defaults to local space, so the walker heads for the marker only while its
-        // axes match the world axes. Arrival means being within 0.05 units.
+        // The direction is in world space, whatever the walker's rotation. Arrival means being
+        // within 0.05 units.
         while (Vector3.Distance(transform.position, _target.transform.position) > 0.05f) {
             Vector3 direction = _target.transform.position - transform.position;
-            transform.Translate(direction.normalized * speed * Time.deltaTime);
+            transform.Translate(direction.normalized * speed * Time.deltaTime, Space.World);
 
             yield return null;
         }

@@ -14,6 +14,8 @@ public class PersonPatrolTests : Juego
         Assert.Equal(extremo, persona.position.z);
         float otro = extremo == patrol.minZ ? patrol.maxZ : patrol.minZ;
         Assert.True(Hasta(() => persona.position.z == otro, 400));
+        Transform girada = Object.Instantiate(escena.personaSinPrefab, new Vector3(-30, 1, 0), Quaternion.Euler(0, 90, 0)).transform;
+        Assert.True(Hasta(() => girada.position.z == patrol.minZ || girada.position.z == patrol.maxZ, 300));
     }
 }
 

@@ -173,7 +173,10 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public Vector3 right => rotation * Vector3.right;
 
-        // Moves along the object's own axes.
-        public void Translate(Vector3 translation) => position += rotation * translation;
+        // Moves along the object's own axes, or the world's.
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
+            position += relativeTo == Space.World ? translation : rotation * translation;
     }
+
+    public enum Space { World, Self }
 }
