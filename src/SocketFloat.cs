@@ -142,7 +142,7 @@ public class SocketFloat : MonoBehaviour, SCL_IClientSocketHandlerDelegate
             }  
             
         }
-        catch (System.FormatException e)
+        catch (System.Exception e) when (e is System.FormatException || e is System.IndexOutOfRangeException)
         {
             // Invalid token; ignore
             Debug.Log("Invalid token received: " + message);

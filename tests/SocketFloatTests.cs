@@ -39,10 +39,10 @@ public class SocketFloatTests : Juego
     }
 
     [Fact]
-    public void EscapingExceptionEndsOnlyItsClientAndASplitTokenArrivesWhole()
+    public void TokenWithoutCommaIsIgnoredAndASplitTokenArrivesWhole()
     {
         Enviar("M@1&");
-        Assert.True(Hasta(() => log.ToString().Contains("IndexOutOfRangeException")));
+        Assert.True(Hasta(() => log.ToString().Contains("Invalid token received: M@1")));
         using (TcpClient client = new TcpClient("127.0.0.1", 13000))
         {
             client.GetStream().Write(Encoding.UTF8.GetBytes("M@310,"));
