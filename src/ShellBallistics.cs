@@ -70,8 +70,8 @@ public class ShellBallistics : MonoBehaviour
     public GameObject firePoint;
     private double distance;
     private double muzzelVelmps;
-    private double footOfHead;
-    private double GasViscosity;
+    private double airPressureHpa;
+    private double temperatureCelsius;
 
 
     void Awake()
@@ -126,7 +126,7 @@ public class ShellBallistics : MonoBehaviour
     {
         // Converts degrees to radians in place, e.g. 45 becomes 0.785. A second enable converts
         // the value again.
-        currentLatitude = (double)(System.Math.PI *2 * currentLatitude / 360f);
+        currentLatitude = System.Math.PI *2 * currentLatitude / 360f;
     }
 
 
@@ -142,10 +142,10 @@ public class ShellBallistics : MonoBehaviour
 
         // Fahrenheit to Celsius (59 becomes 15), inHg to hPa (29.92 becomes 1013.2), ft/s to m/s
         // (2800 becomes 853.4), and kg to grains (0.01 becomes 154.3).
-        GasViscosity = ((temperature - 32) * 5d / 9d);
-        footOfHead = (airPressure * 33.86388666671831510d);
-        muzzelVelmps = (muzzleVelocity * 0.304800003767013550);
-        grains = bulletWeigth * 15432.35839843750000;
+        temperatureCelsius = ((temperature - 32) * 5d / 9d);
+        airPressureHpa = (airPressure * 33.86388666671831510d);
+        muzzelVelmps = (muzzleVelocity * 0.3048f);
+        grains = bulletWeigth * 15432.358f;
     }
 
     void calculateStabilityFactor()
@@ -157,9 +157,9 @@ public class ShellBallistics : MonoBehaviour
         stabilityFactor = 30 * grains / (Math.Pow(twistrate, 2) * Math.Pow(bulletDiameter, 3) * SD * (1 + Math.Pow(SD, 2)));
         // The velocity is converted back to ft/s, compared with 2800, and raised to the one-third
         // power.
-        stabilityFactor *= Math.Pow(muzzelVelmps / 0.3048 / 2800, 0.33333334326744080);
+        stabilityFactor *= Math.Pow(muzzelVelmps / 0.3048 / 2800, 1f / 3f);
         // Scales for air temperature and pressure relative to 15 °C and 1013.25 hPa.
-        stabilityFactor *= (GasViscosity + 273.15) / 288.15 * 1013.25 / footOfHead;
+        stabilityFactor *= (temperatureCelsius + 273.15) / 288.15 * 1013.25 / airPressureHpa;
     }
 
     void getSpeed()
@@ -246,10 +246,9 @@ public class ShellBallistics : MonoBehaviour
     void calculateDrag()
     {
         drag = DT * retardation;
-        float _drag = (float)drag;
         // Drag opposes the velocity including wind. A zero vector normalizes to zero, so then no
         // drag is applied.
-        vectorDrag = Vector3.Normalize(trueVelocity) * _drag;
+        vectorDrag = Vector3.Normalize(trueVelocity) * (float)drag;
     }
 
     void calculateSpinDrift()
@@ -294,8 +293,7 @@ public class ShellBallistics : MonoBehaviour
     {
         centripetalAcceleration = 0.0001458 * (muzzelVelmps / -32.2) * Math.Cos(currentLatitude) * Math.Sin(bulletDirection);
         centripetalAcceleration = centripetalAcceleration * DT;
-        float ca = (float)centripetalAcceleration;
-        vectorCentripetal = new Vector3(0, ca, 0);
+        vectorCentripetal = new Vector3(0, (float)centripetalAcceleration, 0);
     }
 
     void updateVelocity()
