@@ -75,14 +75,10 @@ public class ControlTorreta : MonoBehaviour
 
     IEnumerator Move()
     {
-        // Index 2 is z and index 1 is y. Both map linearly so 70 gives 0 degrees and 550 gives
-        // 253, e.g. (550 - 70) * 253 / 480 = 253. The value from z becomes the Z rotation and the
-        // value from y becomes the Y rotation.
-        float posY = (targetLock[2] - 70)* 253 / 480f +0;
-        float posX = (targetLock[1] - 70)* 253 / 480f +0;
-
-        rotationY = posX;
-        rotationZ = posY;
+        // Index 1 is y and index 2 is z. Both map linearly so 70 gives 0 degrees and 550 gives
+        // 253, e.g. (550 - 70) * 253 / 480 = 253.
+        rotationY = (targetLock[1] - 70)* 253 / 480f;
+        rotationZ = (targetLock[2] - 70)* 253 / 480f;
 
         // The X angle comes from this component's own transform, not from torreta.
         torreta.transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, rotationY, rotationZ);
@@ -202,33 +198,33 @@ public class ControlTorreta : MonoBehaviour
         float endRot = endRotation;
         float t = 0.0f;
 
-        float test = 0f;
+        float currentRotation = 0f;
 
         while (finRotacion == false)
         {
             t += Time.deltaTime;
             // Lerp clamps t / duration at 1, so the angle reaches endRot after duration seconds
             // and then stays there. For example, going from -90 to 90, after 5 s the angle is 0.
-            test = Mathf.Lerp(startRotation, endRot, t / duration) % 360.0f;
+            currentRotation = Mathf.Lerp(startRotation, endRot, t / duration) % 360.0f;
 
             // The loop only moves or ends when endRot equals yMax or yMin. It ends once the angle
             // passes ±88, which requires the limits to lie beyond ±88.
             if (Mathf.Approximately(endRot, yMax)){
-                if(test<88f){
+                if(currentRotation<88f){
                     // Torreta is set in world angles and soporte in local angles.
-                    torreta.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, test, torreta.transform.eulerAngles.z);
-                    soporte.transform.localEulerAngles = new Vector3(soporte.transform.localEulerAngles.x, test, soporte.transform.localEulerAngles.z);
+                    torreta.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, currentRotation, torreta.transform.eulerAngles.z);
+                    soporte.transform.localEulerAngles = new Vector3(soporte.transform.localEulerAngles.x, currentRotation, soporte.transform.localEulerAngles.z);
 
-                    _target.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, test, torreta.transform.eulerAngles.z);   
+                    _target.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, currentRotation, torreta.transform.eulerAngles.z);   
                 }else{
                     finRotacion = true;
                 }
             }else if (Mathf.Approximately(endRot, yMin)){
-                if(test>-88f){
-                    torreta.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, test, torreta.transform.eulerAngles.z);
-                    soporte.transform.localEulerAngles = new Vector3(soporte.transform.localEulerAngles.x, test, soporte.transform.localEulerAngles.z);
+                if(currentRotation>-88f){
+                    torreta.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, currentRotation, torreta.transform.eulerAngles.z);
+                    soporte.transform.localEulerAngles = new Vector3(soporte.transform.localEulerAngles.x, currentRotation, soporte.transform.localEulerAngles.z);
 
-                    _target.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, test, torreta.transform.eulerAngles.z);
+                    _target.transform.eulerAngles = new Vector3(torreta.transform.eulerAngles.x, currentRotation, torreta.transform.eulerAngles.z);
 
                 }else{
                     finRotacion = true;
