@@ -102,7 +102,7 @@ public class SocketFloat : MonoBehaviour, SCL_IClientSocketHandlerDelegate
         {
             // Convert message string to float
             Debug.Log("Mensaje: " + message);
-            string[] parts = message.ToString().Split('@');
+            string[] parts = message.Split('@');
 
             string accion = parts[0];
             if(accion == "D"){
@@ -124,7 +124,7 @@ public class SocketFloat : MonoBehaviour, SCL_IClientSocketHandlerDelegate
             } else if (accion == "M"){
                 //Mover
                 Debug.Log("Accion: " + accion);
-                string[] coordenadas = parts[1].ToString().Split(',');
+                string[] coordenadas = parts[1].Split(',');
                 Debug.Log("Coordenadas: "+ coordenadas);
                 float x = float.Parse(coordenadas[0], CultureInfo.InvariantCulture);
                 float y = float.Parse(coordenadas[1], CultureInfo.InvariantCulture);
