@@ -58,12 +58,12 @@ public class SpawnObjetos : MonoBehaviour
             // The int Range excludes its upper bound, so any index into the array is valid; an
             // empty array would throw.
             int prefab = UnityEngine.Random.Range(0, personaSinPrefab.GetLength(0));
-            GameObject spawnedObject = Instantiate(personaSinPrefab[prefab], pos, Quaternion.identity);
+            Instantiate(personaSinPrefab[prefab], pos, Quaternion.identity);
         }
         else
         {
             int prefab = UnityEngine.Random.Range(0, personaConPrefab.GetLength(0));
-            GameObject spawnedObject = Instantiate(personaConPrefab[prefab], pos, Quaternion.identity);
+            Instantiate(personaConPrefab[prefab], pos, Quaternion.identity);
         }
         numPersonas++;
     }
@@ -73,7 +73,7 @@ public class SpawnObjetos : MonoBehaviour
         if (numDianas == 0 && diana)
         {
             Vector3 pos = center + new Vector3(UnityEngine.Random.Range(-size.x / 2, size.x / 2), UnityEngine.Random.Range(0, size.y), UnityEngine.Random.Range(-size.z / 2, size.z / 2));
-            GameObject diana = Instantiate(dianaPrefab, pos, Quaternion.identity);
+            Instantiate(dianaPrefab, pos, Quaternion.identity);
             numDianas++;
         }
     }
